@@ -15,6 +15,7 @@ namespace AuthModule.Components.Pages.Auths;
 /// dialog flag.
 /// </summary>
 [Route("/user/basic-info")]
+[Route("/profile")]
 public class BasicInfo : ComponentBase
 {
     [Inject] NavigationManager nav { get; set; } = null!;
@@ -41,13 +42,13 @@ public class BasicInfo : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Name dialog
-        builder.OpenElement(0, "Dialog");
-        builder.AddAttribute(1, "ShowDialog", "showNameDialog");
-        builder.AddAttribute(2, "OnCancel", "ToggleNameDialog");
-        builder.AddAttribute(3, "OnSubmit", "ChangeName");
-        builder.AddAttribute(4, "TitleName", "Change Name");
-        builder.AddMarkupContent(5, "<div>\n        TEST TEST TEST\n    </div>");
-        builder.CloseElement();
+        builder.OpenComponent<Dialog>(0);
+        builder.AddComponentParameter(1, "ShowDialog", showNameDialog);
+        builder.AddComponentParameter(2, "OnCancel", EventCallback.Factory.Create(this, ToggleNameDialog));
+        builder.AddComponentParameter(3, "OnSubmit", EventCallback.Factory.Create(this, ChangeName));
+        builder.AddComponentParameter(4, "TitleName", "Change Name");
+        builder.AddComponentParameter(5, "ChildContent", (RenderFragment)(content => content.AddMarkupContent(0, "<div>\n        TEST TEST TEST\n    </div>")));
+        builder.CloseComponent();
         builder.AddMarkupContent(6, "\n\n\n");
 
         builder.OpenElement(7, "div");

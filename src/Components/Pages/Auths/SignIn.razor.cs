@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace AuthModule.Components.Pages.Auths;
@@ -112,10 +113,10 @@ public class SignIn : ComponentBase
             form.CloseElement();
             form.AddMarkupContent(47, "\r\n\r\n            ");
 
-            form.OpenElement(48, "NavLink");
+            form.OpenComponent<NavLink>(48);
             form.AddAttribute(49, "href", "/ForgotPassword");
-            form.AddContent(50, "Forgot Password?");
-            form.CloseElement();
+            form.AddAttribute(50, "ChildContent", (RenderFragment)(link => link.AddContent(51, "Forgot Password?")));
+            form.CloseComponent();
 
             form.CloseElement();
             form.CloseElement();
