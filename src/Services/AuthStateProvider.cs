@@ -21,5 +21,10 @@ public class AuthStateProvider(ILocalStorageService localStorage) : Authenticati
         return new AuthenticationState(new ClaimsPrincipal(identity));
     }
 
-    public void NotifyUserChanged() => NotifyAuthenticationStateChanged(GetAuthenticationStateAsync());
+    /// <summary>Keeps the token that Login was answered, and tells the app that the user changed.</summary>
+    public async Task SignIn(string token)
+    {
+        await localStorage.SetItemAsStringAsync(TokenKey, token);
+        NotifyAuthenticationStateChanged(GetAuthenticationStateAsync());
+    }
 }

@@ -6,21 +6,18 @@ using Blazored.LocalStorage;
 namespace AuthModule.Services;
 
 /// <summary>
-/// The Auth API's account calls. Login keeps the answered JWT in local storage and tells the
-/// AuthStateProvider, so that the sign-in shows at once.
+/// The Auth API's account calls. Login hands the answered JWT to the AuthStateProvider, which keeps it
+/// in local storage, so that the sign-in shows at once.
 /// </summary>
 public class UserAPIConsumer(HttpClient http, ILocalStorageService localStorage, AuthStateProvider authStateProvider)
     : APIConsumer(http, localStorage)
 {
-    private readonly ILocalStorageService localStorage = localStorage;
-
     public async Task<bool> Login(TokenRequestModel model)
     {
         var response = await Send(HttpMethod.Post, "api/auth/login", model);
         if (!response.IsSuccessStatusCode)
             return false;
-        await localStorage.SetItemAsStringAsync(AuthStateProvider.TokenKey, await response.Content.ReadAsStringAsync());
-        authStateProvider.NotifyUserChanged();
+        await authStateProvider.SignIn(await response.Content.ReadAsStringAsync());
         return true;
     }
 

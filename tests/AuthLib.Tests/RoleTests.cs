@@ -10,7 +10,7 @@ namespace AuthLib.Tests;
 
 public class RoleTests : PageTest
 {
-    private string[] Snacks => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message).ToArray();
+    private string?[] Snacks => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message).ToArray();
 
     private IRenderedComponent<ContainerFragment> RenderWithPopovers<TComponent>() where TComponent : IComponent =>
         Render(b =>
