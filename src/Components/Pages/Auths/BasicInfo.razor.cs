@@ -137,7 +137,7 @@ public class BasicInfo : ComponentBase
         }
 
         // Replaces the placeholder user. The component re-renders once this await completes.
-        user = await userAPIConsumer.GetUser(userId!);
+        user = await userAPIConsumer.GetUser(userId);
     }
 
     /// <summary>
